@@ -8,6 +8,7 @@ using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.UI;
 using UnityEngine.Events;
+using BelviNia.LANLANIA;
 
 public class MainPanel : PanelLogic
 {
@@ -310,9 +311,24 @@ public class MainPanel : PanelLogic
         }
     }
 
-    void CheckMarkState()
+    /// <summary>
+    /// Restores a purchase through ApplePay: a restored good runs as long from now as when it was bought.
+    /// </summary>
+    public void CheckMarkState()
     {
-      
+        ApplePay.Instance.RestorePay((goodID, ok) =>
+        {
+            int index = Array.IndexOf(new[] { "8", "25", "120" }, goodID);
+            if (!ok || index < 0)
+            {
+                TJSDKBase.Instance.toastText("没有可恢复的购买");
+                return;
+            }
+            var time = DateTime.Now;
+            Player.main.markTargetTime = index == 0 ? time.AddDays(7) : index == 1 ? time.AddMonths(1) : time.AddYears(1);
+            Player.main.SaveConfig();
+            ResotreBuySuccess(index);
+        });
     }
     void InitLoopScroll()
     {
@@ -581,18 +597,7 @@ loopScroll
 
             freeGetBtn.gameObject.SetActive(false);
             mark.gameObject.SetActive(false);
-            BindButton(main, () =>
-             {
-
-
-                 TJSDKBase.Instance.AnalyzeEvent(infos[index].Name, null);
-
-                 UIManager.CreatePanel<LoadingPanel>();
-                 UIManager.CreatePanel<GamePanel>(true, infos[index].Name);
-                 TJGA.T07(infos[index].Name);
-                 Hide();
-
-             });
+            BindButton(main, () => OpenImage(infos[index].Name));
         }
 
 
@@ -613,6 +618,15 @@ loopScroll
                 TJGA.T06("OpenMarkPanel");
             });
 
+    }
+    void OpenImage(string imageID)
+    {
+        TJSDKBase.Instance.AnalyzeEvent(imageID, null);
+
+        UIManager.CreatePanel<LoadingPanel>();
+        UIManager.CreatePanel<GamePanel>(true, imageID);
+        TJGA.T07(imageID);
+        Hide();
     }
     void SetInfo2(GameObject root, int index)
     {
@@ -949,8 +963,36 @@ loopScroll
     {
         RemoveLoader(watchMoviePic, freegetImage.gameObject);
     }
+    /// <summary>
+    /// Opens the free-get preview with the completed picture. FreeGetBtn plays the rewarded ad, which
+    /// unlocks the picture and turns the row it came from into one that opens it.
+    /// </summary>
     public void WatchMovie(string imageID, Button free, Button mark, Button main)
     {
+        RemoveWatchMoviePic();
+        watchMoviePic = imageID;
+        freegetPanel.SetActive(true);
+        GetImage(imageID, freegetImage.gameObject, false);
+        BindButton(freeGetBtn, () =>
+        {
+            TJSDKBase.Instance.ShowIncent((ok) =>
+            {
+                if (ok)
+                {
+                    Player.main.unlockImage.Add(imageID);
+                    freegetPanel.SetActive(false);
+                    RemoveWatchMoviePic();
+                    free.gameObject.SetActive(false);
+                    mark.gameObject.SetActive(false);
+                    BindButton(main, () => OpenImage(imageID));
+                    TJSDKBase.Instance.toastText("观看广告成功");
+                }
+                else
+                {
+                    TJSDKBase.Instance.toastText("观看广告失败");
+                }
+            }, null);
+        });
     }
     void Delete(string imageID)
     {
@@ -1098,8 +1140,8 @@ loopScroll
 
         }
 
-        // The slot is always hidden after a new pick. SetShowImgState(true) is never reached here.
-        SetShowImgState(false);
+        // The slot is shown after a new pick.
+        SetShowImgState(true);
     }
     RectTransform showrootFalse, showrootOpen;
 
@@ -1236,12 +1278,10 @@ loopScroll
             if (temp1 == null)
             {
 
-                // This branch takes its bounds from the square root of the cell count, so it is
-                // right only for square pictures. The saved-data branch uses the width and height
-                // instead.
-                for (int i = 0; i < Mathf.Sqrt(correctData.Length); i++)
+                // Like the saved-data branch, this one walks the width and height.
+                for (int i = 0; i < td.height; i++)
                 {
-                    for (int j = 0; j < Mathf.Sqrt(correctData.Length); j++)
+                    for (int j = 0; j < td.width; j++)
                     {
 
 
@@ -1290,8 +1330,7 @@ loopScroll
             }
 
             // Pixels are filled one per call in row-major order: for size 100, loadIndex 250 is x
-            // = 50, y = 2. The width is used as the row length, so this walk matches the data only
-            // when the width and height are equal.
+            // = 50, y = 2. The width is the row length, as in the data.
             int x = loadIndex % size;
             int y = loadIndex / size;
 

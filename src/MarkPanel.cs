@@ -56,6 +56,7 @@ public class MarkPanel : PanelLogic
 
     private void ResotreBuy()
     {
+        mainPanel.CheckMarkState();
     }
 
     protected override void OnOpen(object[] showParams)

@@ -146,5 +146,7 @@ namespace Assets.Scripts.Launch.Template
 {
     interface ITemplate<T>
     {
+        T GetKey();
+        void Init();
     }
 }

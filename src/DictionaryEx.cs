@@ -1,0 +1,5 @@
+using System.Collections.Generic;
+
+public class DictionaryEx<TKey, TValue> : Dictionary<TKey, TValue>
+{
+}

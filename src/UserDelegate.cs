@@ -1,0 +1,6 @@
+/// <summary>
+/// Holder of the player's callbacks; Player keeps one for the subscription.
+/// </summary>
+public class UserDelegate
+{
+}

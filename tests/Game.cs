@@ -1,0 +1,31 @@
+using System;
+using System.IO;
+using ConsolePlayer;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Starts the game as the player does, in a new persistent folder unless one is given.</summary>
+public static class Game
+{
+    public static string NewFolder()
+    {
+        return Path.Combine(Path.GetTempPath(), "pixel-tests", Guid.NewGuid().ToString("N"));
+    }
+
+    public static string Start(string folder = null)
+    {
+        folder = folder ?? NewFolder();
+        Application.platform = RuntimePlatform.LinuxPlayer;
+        TJSDKBase.Instance = new TJSDKBase();
+        TimerManager.ClearTimer();
+        Host.Start(folder);
+        return folder;
+    }
+
+    public static T Panel<T>() where T : PanelLogic
+    {
+        return UIManager.GetPanelScript<T>();
+    }
+}
