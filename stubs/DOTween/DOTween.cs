@@ -104,11 +104,9 @@ namespace DG.Tweening
 
         public static Tweener DOFade(this Graphic target, float endValue, float duration)
         {
-            Color end = target.color;
             return DOTween.To(target, duration, () =>
             {
-                Color from = target.color;
-                end = from;
+                Color from = target.color, end = from;
                 end.a = endValue;
                 return t => target.color = Color.Lerp(from, end, t);
             });
