@@ -184,6 +184,7 @@ public class MainPanel : PanelLogic
         {
             TJGA.T06("TotleImageBtn");
             tweening = true;
+            panelState = PanelState.totle;
             totleImageBtn.gameObject.SetActive(false);
             ownedImageBtn.gameObject.SetActive(true);
             loopScroll.transform.DOKill();
@@ -206,6 +207,7 @@ public class MainPanel : PanelLogic
             TJGA.Event("collection_home");
             TJGA.T06("OwnedImageBtn");
             tweening = true;
+            panelState = PanelState.owned;
             totleImageBtn.gameObject.SetActive(true);
             ownedImageBtn.gameObject.SetActive(false);
             loopScroll.transform.DOKill();
