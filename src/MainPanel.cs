@@ -1127,8 +1127,8 @@ loopScroll
         }
         else
         {
-            // When no other type is left, the current pick stays in place.
-            if (showImgID != null)
+            // When no other type is left, the current pick stays in place while it is still locked.
+            if (showImgID != null && !Player.main.unlockImage.Contains(showImgID.Name))
             {
 
 
