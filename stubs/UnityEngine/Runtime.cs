@@ -51,7 +51,8 @@ namespace UnityEngine
 
     public static class Time
     {
-        public static float time { get; internal set; }
+        internal static long frameCount;
+        public static float time { get { return frameCount / 60f; } }
         public static float deltaTime { get { return 1 / 60f; } }
     }
 
