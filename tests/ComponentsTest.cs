@@ -10,15 +10,6 @@ using Xunit;
 
 public class ComponentsTest
 {
-    static string Logged(Action action)
-    {
-        var old = Console.Out;
-        var log = new StringWriter();
-        Console.SetOut(log);
-        try { action(); } finally { Console.SetOut(old); }
-        return log.ToString();
-    }
-
     static List<AudioSource> Sources(Component c) => ((List<Component>)typeof(GameObject)
         .GetField("components", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(c.gameObject)).OfType<AudioSource>().ToList();
 
@@ -171,11 +162,11 @@ public class ComponentsTest
         x.Replace("MARK", "M");
         string done = File.ReadAllText(file);
         Assert.Equal("a\nM\nNEW\n\nb M\n", done);
-        Assert.All(new[] { Logged(() => x.WriteBelow("NONE", "z")), Logged(() => x.Replace("NONE", "z")) }, l => Assert.Contains("NONE", l));
+        Assert.All(new[] { Game.Output(() => x.WriteBelow("NONE", "z")), Game.Output(() => x.Replace("NONE", "z")) }, l => Assert.Contains("NONE", l));
         Assert.Equal(done, File.ReadAllText(file));
-        Assert.Contains(missing, Logged(() => new XClass(missing)));
+        Assert.Contains(missing, Game.Output(() => new XClass(missing)));
         Assert.False(File.Exists(missing));
-        Assert.Equal("PostProcess: done", Logged(() => XCodePostProcess.Log("done")).Trim());
+        Assert.Equal("PostProcess: done", Game.Output(() => XCodePostProcess.Log("done")).Trim());
         File.Delete(file);
     }
 
@@ -197,10 +188,10 @@ public class ComponentsTest
         Assert.Equal("1000010004 7", real.data[0].Name + " " + real.data.Length);
         var table = new TemplateDict<string, ImageInfo>();
         table.BuildString("<Object><Property Name=\"a\" Size=\"1\" Type=\"T\"/><Property Name=\"b\" Size=\"2\" Type=\"U\"/><Property Name=\"a\" Size=\"3\" Type=\"T\"/></Object>");
-        Assert.Contains("Dumplicated key a at ImageInfo template, row 3", Logged(table.Init));
+        Assert.Contains("Dumplicated key a at ImageInfo template, row 3", Game.Output(table.Init));
         Assert.Equal(1, table.GetTemplate("a").Size);
         Assert.True(table.HasTemplate("b") && !table.HasTemplate("c"));
-        Assert.Contains("Can't find data with c", Logged(() => Assert.Null(table.GetTemplate("c"))));
+        Assert.Contains("Can't find data with c", Game.Output(() => Assert.Null(table.GetTemplate("c"))));
         int sum = 0;
         table.Visit(t => sum += t.Size);
         Assert.Equal(3, sum);

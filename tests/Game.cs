@@ -24,6 +24,23 @@ public static class Game
         return folder;
     }
 
+    /// <summary>What the game prints while the action runs.</summary>
+    public static string Output(Action action)
+    {
+        var old = Console.Out;
+        var writer = new StringWriter();
+        Console.SetOut(writer);
+        try
+        {
+            action();
+        }
+        finally
+        {
+            Console.SetOut(old);
+        }
+        return writer.ToString();
+    }
+
     public static T Panel<T>() where T : PanelLogic
     {
         return UIManager.GetPanelScript<T>();

@@ -73,10 +73,7 @@ public class GiftAndBackTest
         Host.Run("click Close");
         Host.Run("click GiftIcon");
         var unlocked = Player.main.unlockImage.ToList();
-        var console = Console.Out;
-        var output = new StringWriter();
-        Console.SetOut(output);
-        try
+        string output = Game.Output(() =>
         {
             // Known prefix but 5 long (only the length check refuses it), unknown prefix at 8, empty.
             foreach (string code in new[] { "ASZX1", "ZZZZ1234", "" })
@@ -84,12 +81,8 @@ public class GiftAndBackTest
                 Host.Run("type Input " + code);
                 Host.Run("click ExchangeBtn");
             }
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        var toasts = Regex.Matches(output.ToString(), "Toast: .*").Select(m => m.Value.TrimEnd()).ToList();
+        });
+        var toasts = Regex.Matches(output, "Toast: .*").Select(m => m.Value.TrimEnd()).ToList();
         Assert.Equal(Enumerable.Repeat("Toast: 输入兑换码错误", 3), toasts);
         Assert.Equal(unlocked, Player.main.unlockImage);
         Assert.False(GiftControl.Gird_Dog_Rose || GiftControl.Rhinoceros_Turkey || GiftControl.MapleLeaves_SeaWave);

@@ -26,17 +26,6 @@ public class SubscriptionTest
         catch (ArgumentException) { return false; }
     }
 
-    /// <summary>What the game prints while the action runs.</summary>
-    static string Output(Action action)
-    {
-        var old = Console.Out;
-        var writer = new StringWriter();
-        Console.SetOut(writer);
-        try { action(); }
-        finally { Console.SetOut(old); }
-        return writer.ToString();
-    }
-
     static void AssertAhead(DateTime expected, DateTime actual)
     {
         Assert.InRange(actual, expected.AddSeconds(-30), expected.AddSeconds(30));
@@ -53,7 +42,7 @@ public class SubscriptionTest
             for (int i = 0; i < 3; i++)
             {
                 OpenMarkPanel();
-                string printed = Output(() => Host.Run("click MarkGetBtn" + i));
+                string printed = Game.Output(() => Host.Run("click MarkGetBtn" + i));
                 Assert.Contains("Toast: " + failures[i], printed);
                 Assert.False(Player.main.Mark);
                 Assert.NotNull(Game.Panel<MarkPanel>());
@@ -105,7 +94,7 @@ public class SubscriptionTest
         Host.Run("click CloseDetails");
         Assert.False(Host.Find("MarkPanel").FindChild("Details").activeSelf);
 
-        string printed = Output(() => { Host.Run("click PrivacyPolicy"); Host.Run("click TermsofUse"); });
+        string printed = Game.Output(() => { Host.Run("click PrivacyPolicy"); Host.Run("click TermsofUse"); });
         Assert.Contains("OpenURL: http://publisher.example/support/privacy-policy/", printed);
         Assert.Contains("OpenURL: http://publisher.example/support/user-agreement/", printed);
 
@@ -131,13 +120,13 @@ public class SubscriptionTest
         try
         {
             OpenMarkPanel();
-            string printed = Output(() => Host.Run("click Restore"));
+            string printed = Game.Output(() => Host.Run("click Restore"));
             Assert.Contains("Toast: 没有可恢复的购买", printed);
             Assert.False(Player.main.Mark);
             Assert.True(HasLockBadge());
 
             // A good the game does not sell restores nothing.
-            Assert.Contains("Toast: 没有可恢复的购买", Output(() => StoreAnswers("1", true)));
+            Assert.Contains("Toast: 没有可恢复的购买", Game.Output(() => StoreAnswers("1", true)));
             Assert.False(Player.main.Mark);
 
             var terms = new Func<DateTime, DateTime>[] { t => t.AddDays(7), t => t.AddMonths(1), t => t.AddYears(1) };
@@ -161,11 +150,11 @@ public class SubscriptionTest
         try
         {
             Game.Start();
-            Assert.DoesNotContain("没有可恢复的购买", Output(() => Host.Run("wait 3")));
+            Assert.DoesNotContain("没有可恢复的购买", Game.Output(() => Host.Run("wait 3")));
 
             Game.Start();
             Application.platform = RuntimePlatform.IPhonePlayer;
-            Assert.Contains("Toast: 没有可恢复的购买", Output(() => Host.Run("wait 3")));
+            Assert.Contains("Toast: 没有可恢复的购买", Game.Output(() => Host.Run("wait 3")));
         }
         finally
         {
