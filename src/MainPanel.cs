@@ -107,6 +107,7 @@ public class MainPanel : PanelLogic
         if (dynamicImgLoader.TryGetValue(imgID, out loader))
         {
             loader.RemoveImage(imgObj);
+            Destroy(imgObj.GetComponent<Image>().sprite);
             imgObj.GetComponent<Image>().sprite = null;
             if (loader.imgObjs.Count == 0)
             {
@@ -380,9 +381,9 @@ public class MainPanel : PanelLogic
 
     void InitRightScroll()
     {
-        // Each row holds two pictures. The count is rounded up with one extra row, so one cell may
-        // be hidden when the list has an even length.
-        var count = Player.main.ownedImage.Count / 2 + 1;
+        // Each row holds two pictures. The count is rounded up, so one cell is hidden when the list
+        // has an odd length.
+        var count = (Player.main.ownedImage.Count + 1) / 2;
         LoopScrollManager.Start(
 loopScroll2
 , count
@@ -463,7 +464,7 @@ loopScroll2
     }
     void InitLeftScroll()
     {
-        var count = infos.Count / 2 + 1;
+        var count = (infos.Count + 1) / 2;
         LoopScrollManager.Start(
 loopScroll
 , count
@@ -730,9 +731,9 @@ loopScroll
 
         if (Input.touchCount != 1)
             return;
-        if (loopScroll.velocity.y > 0.2f)
+        if (Mathf.Abs(loopScroll.velocity.y) > 0.2f)
             return;
-        if (loopScroll2.velocity.y > 0.2f)
+        if (Mathf.Abs(loopScroll2.velocity.y) > 0.2f)
             return;
 
         if (Input.GetKeyDown(KeyCode.Mouse0))
@@ -1268,8 +1269,12 @@ loopScroll
 
             correctData = new int[td.width, td.height];
 
-            texRender = new Texture2D(td.width, td.height, TextureFormat.RGB24, false);
-            texRenderCompleted = new Texture2D(td.width, td.height, TextureFormat.RGBA32, false);
+            // A refresh draws again into the textures it already has.
+            if (texRender == null)
+            {
+                texRender = new Texture2D(td.width, td.height, TextureFormat.RGB24, false);
+                texRenderCompleted = new Texture2D(td.width, td.height, TextureFormat.RGBA32, false);
+            }
 
             paintedData = new int[td.width, td.height];
 
@@ -1499,11 +1504,13 @@ loopScroll
             return obj as TextureData;
         }
         /// <summary>
-        /// Drops the textures, grids and image list. isdestory is not set here, so a later Load on
-        /// this loader would still try to read the cleared data.
+        /// Destroys the textures and drops the grids and image list. isdestory is not set here, so a
+        /// later Load on this loader would still try to read the cleared data.
         /// </summary>
         public void Ondestory()
         {
+            Destroy(texRender);
+            Destroy(texRenderCompleted);
             texRender = null;
 
             paintedData = null;

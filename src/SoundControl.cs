@@ -79,7 +79,7 @@ public class SoundControl : MonoBehaviour
 	/// </summary>
 	void Update()
 	{
-		for (int i = 0; i < audioSources.Count; i++) {
+		for (int i = audioSources.Count - 1; i >= 0; i--) {
 			needToDestroy = audioSources [i];
 			if (!needToDestroy.isPlaying) {
 				audioSources.Remove (needToDestroy);

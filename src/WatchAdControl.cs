@@ -9,11 +9,15 @@ public class WatchAdControl {
 
     /// <summary>
     /// Counts one watched ad and stamps the current time, but only below the limit of 3, so the
-    /// count never passes 3 here.
+    /// count never passes 3 here. A count stamped on an earlier day starts again from 0.
     /// </summary>
     public void SetWtchAdTime()
     {
         int times = PlayerPrefs.GetInt("watchAdTimes", 0);
+        if (System.DateTime.Now.Date > new DateTime(UtilTools.LongParse(PlayerPrefs.GetString("SavaData"), 0)).Date)
+        {
+            times = 0;
+        }
         if (times < 3)
         {
             times++;
@@ -45,8 +49,8 @@ public class WatchAdControl {
         // Compares dates only, so any time after midnight local time counts as a new day.
         if (System.DateTime.Now.Date > time.Date)
         {
-            // After this reset to 1, two more SetWtchAdTime calls reach the limit of 3.
-            PlayerPrefs.SetInt("watchAdTimes", 1);
+            // After this reset to 0, three SetWtchAdTime calls reach the limit of 3.
+            PlayerPrefs.SetInt("watchAdTimes", 0);
             return true;
         }
 

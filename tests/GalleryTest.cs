@@ -63,9 +63,12 @@ public class GalleryTest
         // The placeholder's hint: #3366CC's luma halved plus 0.5.
         AssertGrey(0.6929f, Tex(rows[0], 0).GetPixel(1, 0));
         Assert.Equal(6, Tex(rows[1], 0).width);
+        var sprite = Cell(rows[0], 0, "Target").GetComponent<Image>().sprite;
 
         Host.Run("scroll LoopScroll 2000");
         Host.Run("wait 1");
+        // The first row left: its picture's sprite and texture are destroyed with its loader.
+        Assert.True(sprite == null && sprite.texture == null);
         var last = Rows("LoopScroll").Last();
         Assert.True(Cell(last, 0, "Mark").activeSelf);
         Assert.False(Cell(last, 1).activeSelf);
@@ -121,6 +124,7 @@ public class GalleryTest
     public void OpeningAPictureAndComingBackRedrawsItFromItsSaveAndAddsItToSavedWorks()
     {
         Open();
+        var texture = Tex(Rows("LoopScroll")[0], 0);
         Host.Run("click LoopScroll/ImageRoot0");
         Assert.NotNull(Game.Panel<LoadingPanel>());
         Assert.NotNull(Game.Panel<GamePanel>());
@@ -136,6 +140,8 @@ public class GalleryTest
         Assert.Equal(new[] { Blue }, Player.main.ownedImage);
         foreach (var scroll in new[] { "LoopScroll", "LoopScroll2" })
             AssertColor(Tex(Rows(scroll)[0], 0).GetPixel(1, 0), 0.2f, 0.4f, 0.8f);
+        // The redraw reuses the loader's texture rather than leaving a new one each time.
+        Assert.Same(texture, Tex(Rows("LoopScroll")[0], 0));
     }
 
     [Fact]
@@ -160,7 +166,7 @@ public class GalleryTest
         Assert.False(panel.activeSelf);
         Assert.Empty(Player.main.ownedImage);
         Assert.False(File.Exists(save));
-        Assert.False(Cell(Rows("LoopScroll2")[0], 0).activeSelf);
+        Assert.Empty(Rows("LoopScroll2"));
         Host.Run("wait 1");
         AssertGrey(0.6929f, Tex(Rows("LoopScroll")[0], 0).GetPixel(1, 0));
     }
@@ -177,6 +183,12 @@ public class GalleryTest
         Assert.Equal(6, Tex(rows[0], 0).width);
         Assert.False(Cell(rows[0], 1, "Mark").activeSelf);
         Assert.True(Cell(rows[1], 0, "Mark").activeSelf);
+
+        // After another Type came first, each of the SubType and then the rest of the Type follow.
+        var table = TemplateManager.GetTemplateData<ImageInfoData>();
+        table.Sort(table.infos[3]);
+        table.Sort(table.infos[2]);
+        Assert.Equal(new[] { Blue, Red, Green, "1001030002DogB" }, table.infos.Take(4).Select(i => i.Name));
     }
 
     [Fact]

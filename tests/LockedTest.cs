@@ -211,18 +211,23 @@ public class LockedTest : IDisposable
     {
         Game.Start();
         var ads = new WatchAdControl();
-        for (int i = 0; i < 3; i++)
+        Action three = () =>
         {
-            Assert.True(WatchAdControl.CanWatchAd());
+            for (int i = 0; i < 3; i++)
+            {
+                Assert.True(WatchAdControl.CanWatchAd());
+                ads.SetWtchAdTime();
+            }
             ads.SetWtchAdTime();
-        }
-        ads.SetWtchAdTime();
-        Assert.False(WatchAdControl.CanWatchAd());
+            Assert.False(WatchAdControl.CanWatchAd());
+        };
+        three();
 
+        // A new day after the limit, and one after two ads, each allow three.
         PlayerPrefs.SetString("SavaData", DateTime.Now.Date.AddSeconds(-1).Ticks.ToString());
-        Assert.True(WatchAdControl.CanWatchAd());
-        for (int i = 0; i < 3; i++)
-            ads.SetWtchAdTime();
-        Assert.False(WatchAdControl.CanWatchAd());
+        three();
+        PlayerPrefs.SetInt("watchAdTimes", 2);
+        PlayerPrefs.SetString("SavaData", DateTime.Now.Date.AddSeconds(-1).Ticks.ToString());
+        three();
     }
 }

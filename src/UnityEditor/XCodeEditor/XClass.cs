@@ -29,8 +29,8 @@ namespace UnityEditor.XCodeEditor
             }
             // Searching back from the marker's end finds the newline closing its line when the
             // marker ends that line, so text goes below it; otherwise it goes above the marker's
-            // line.
-            var endIndex = str.LastIndexOf("\n", n + below.Length);
+            // line, at the start of the file when that is the first line.
+            var endIndex = System.Math.Max(0, str.LastIndexOf("\n", n + below.Length));
             str = str.Substring(0, endIndex) + "\n" + text + "\n" + str.Substring(endIndex);
             StreamWriter sw = new StreamWriter(filePath);
             sw.Write(str);

@@ -119,10 +119,10 @@ public class ImageInfoData : TemplateDict<string,ImageInfo>
 		for (int i = 0; i < classTypeAll.Count; i++) {
 			allSortIndex.Add (i);
 		}
-		for (int i = 0, max = Mathf.Min(5, subTypeInfos.Count); i < max; i++) {
-			// Random.Range with ints excludes the upper bound, so the result is a valid index into
-			// classType.
-			int randomSort = UnityEngine.Random.Range (0, classOthorIndex.Count);
+		for (int i = 0, max = Mathf.Min(Mathf.Min(5, subTypeInfos.Count), classType.Count); i < max; i++) {
+			// Random.Range with ints excludes the upper bound, so the result is a valid position in
+			// classOthorIndex, which holds the indexes into classType not picked yet.
+			int randomSort = classOthorIndex [UnityEngine.Random.Range (0, classOthorIndex.Count)];
 			classOthorIndex.Remove (randomSort);
 			ImageInfo sort = classType [randomSort];
 			allSortIndex.Remove (classTypeAll.IndexOf(sort));
@@ -130,8 +130,8 @@ public class ImageInfoData : TemplateDict<string,ImageInfo>
 			infos.Insert (0, sort);
 			sortindex++;
 		}
-		for (int i = 0, max = Mathf.Min(8 - sortindex, allSortIndex.Count - sortindex); i < max; i++) {
-			int randomSort = UnityEngine.Random.Range (0, allSortIndex.Count);
+		for (int i = 0, max = Mathf.Min(8 - sortindex, allSortIndex.Count); i < max; i++) {
+			int randomSort = allSortIndex [UnityEngine.Random.Range (0, allSortIndex.Count)];
 			allSortIndex.Remove (randomSort);
 			ImageInfo sort = classTypeAll [randomSort];
 			infos.Remove (sort);
