@@ -1050,7 +1050,7 @@ loopScroll
         InitLeftScroll();
     }
 
-    ImageInfo showImgID;
+    ImageInfo showImgInfo;
     ImageLoader showImgLoader;
     /// <summary>
     /// Picks a random still-locked picture for the ad-unlock slot. Once one has been shown, the
@@ -1076,13 +1076,13 @@ loopScroll
         {
             if (!Player.main.unlockImage.Contains(all[i].Name))
             {
-                if (showImgID == null)
+                if (showImgInfo == null)
                 {
                     tempList.Add(all[i]);
                 }
                 else
                 {
-                    if (!all[i].Type.Equals(showImgID.Type))
+                    if (!all[i].Type.Equals(showImgInfo.Type))
                         tempList.Add(all[i]);
                 }
             }
@@ -1090,7 +1090,7 @@ loopScroll
 
         if (tempList.Count > 0)
         {
-            showImgID = tempList[UnityEngine.Random.Range(0, tempList.Count)];
+            showImgInfo = tempList[UnityEngine.Random.Range(0, tempList.Count)];
 
             if (showImgLoader != null)
             {
@@ -1109,7 +1109,7 @@ loopScroll
 
             if (needPreload)
             {
-                showImgLoader = imageLoadersDic[showImgID.Name];
+                showImgLoader = imageLoadersDic[showImgInfo.Name];
                 showImgLoader.SetImage(showImg);
                 if (imageLoaders.Contains(showImgLoader))
                 {
@@ -1121,7 +1121,7 @@ loopScroll
             }
             else
             {
-                showImgLoader = AddLoader(showImgID.Name, showImg);
+                showImgLoader = AddLoader(showImgInfo.Name, showImg);
             }
 
 
@@ -1129,7 +1129,7 @@ loopScroll
         else
         {
             // When no other type is left, the current pick stays in place while it is still locked.
-            if (showImgID != null && !Player.main.unlockImage.Contains(showImgID.Name))
+            if (showImgInfo != null && !Player.main.unlockImage.Contains(showImgInfo.Name))
             {
 
 
@@ -1175,12 +1175,12 @@ loopScroll
              {
 
                  UIManager.CreatePanel<LoadingPanel>();
-                 UIManager.CreatePanel<GamePanel>(true, showImgID.Name);
+                 UIManager.CreatePanel<GamePanel>(true, showImgInfo.Name);
 
                  Hide();
                  // The unlock is recorded after the game panel opens, and the gallery is rebuilt
                  // so the lock badge disappears.
-                 Player.main.unlockImage.Add(showImgID.Name);
+                 Player.main.unlockImage.Add(showImgInfo.Name);
                  loopScroll.ClearCells();
                  InitLeftScroll();
                  RefreshShowImg();

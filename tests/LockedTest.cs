@@ -25,7 +25,7 @@ public class LockedTest : IDisposable
 
     static ImageInfo Featured()
     {
-        return (ImageInfo)typeof(MainPanel).GetField("showImgID", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Game.Panel<MainPanel>());
+        return (ImageInfo)typeof(MainPanel).GetField("showImgInfo", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Game.Panel<MainPanel>());
     }
 
     static bool Active(string path)
