@@ -1341,7 +1341,7 @@ loopScroll
             int x = loadIndex % size;
             int y = loadIndex / size;
 
-            float hsv = 0;
+            float grey = 0;
             UnityEngine.Color c = UnityEngine.Color.white;
             // A correct value of -1 marks a cell outside the picture. It is transparent in the
             // completed texture and shows its painted colour, or white, in the progress texture.
@@ -1368,14 +1368,14 @@ loopScroll
                     // An unpainted cell is shown as a lightened grey of its target colour. The
                     // luma (0.299 R + 0.587 G + 0.114 B) is mapped into 0.5 to 1, so pure black
                     // becomes 0.5 grey and white stays 1.
-                    hsv = colorlist[correctData[x, y]].r * 0.299f + colorlist[correctData[x, y]].g * 0.587f + colorlist[correctData[x, y]].b * 0.114f;
+                    grey = colorlist[correctData[x, y]].r * 0.299f + colorlist[correctData[x, y]].g * 0.587f + colorlist[correctData[x, y]].b * 0.114f;
                     // Halving the luma and adding 0.5 keeps every hint at mid-grey or lighter, so
                     // it reads as unpainted.
-                    hsv = hsv / 2 + 0.5f;
+                    grey = grey / 2 + 0.5f;
 
-                    c.r = hsv;
-                    c.g = hsv;
-                    c.b = hsv;
+                    c.r = grey;
+                    c.g = grey;
+                    c.b = grey;
                 }
                 else
                 {
