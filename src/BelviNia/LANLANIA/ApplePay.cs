@@ -7,7 +7,7 @@ namespace BelviNia.LANLANIA {
 
     public class ApplePay : MonoSingleton<ApplePay> {
 
-        public delegate void PayResultDelegate(string goodID, bool flag);
+        public delegate void PayResultDelegate(string goodID, bool ok);
 
         private static ApplePay.PayResultDelegate payResultDelegate = null;
 
@@ -20,17 +20,17 @@ namespace BelviNia.LANLANIA {
         public void Pay(string goodID, Action<string, bool> callBack) {
             // Each call replaces the stored callback, so results reach only the most recent Pay or
             // RestorePay caller.
-            payResultDelegate = (gID, flag) => {
-                callBack(gID, flag);
+            payResultDelegate = (gID, ok) => {
+                callBack(gID, ok);
             };
             pay(goodID, PayResultCallback);
         }
 
         public void RestorePay(Action<string, bool> callBack)
         {
-            payResultDelegate = (goodID, flag) =>
+            payResultDelegate = (goodID, ok) =>
             {
-                callBack(goodID, flag);
+                callBack(goodID, ok);
             };
             restorePay(PayResultCallback);
         }
@@ -40,9 +40,9 @@ namespace BelviNia.LANLANIA {
         /// static field carries the caller's callback across.
         /// </summary>
         [MonoPInvokeCallback(typeof(PayResultDelegate))]
-        private static void PayResultCallback(string goodID, bool flag) {
+        private static void PayResultCallback(string goodID, bool ok) {
             if (payResultDelegate != null) {
-               payResultDelegate.Invoke(goodID, flag);
+               payResultDelegate.Invoke(goodID, ok);
             }
         }
     }
