@@ -97,10 +97,9 @@ public class GiftControl : MonoBehaviour
         Debug.Log("输入的值是：" + Input.text);
         string str;
         int num = 0;
-        var content = Input.text;
-        var ct = Input.text;
+        var code = Input.text;
         //兑换码限定只能8或10位
-        if(ct.Length == 8 || ct.Length == 10)
+        if(code.Length == 8 || code.Length == 10)
         {
             
         }
@@ -111,21 +110,21 @@ public class GiftControl : MonoBehaviour
             return;
         }
 
-        if (ct.StartsWith("ASZX"))
+        if (code.StartsWith("ASZX"))
         {
-            str = content.Replace("ASZX", string.Empty);
+            str = code.Replace("ASZX", string.Empty);
             num = IntParse(str);
             Debug.Log("ASZX" + num);
         }
-        if (ct.StartsWith("BSZX"))
+        if (code.StartsWith("BSZX"))
         {
-            str = content.Replace("BSZX", string.Empty);
+            str = code.Replace("BSZX", string.Empty);
             num = IntParse(str);
             Debug.Log("BSZX" + num);
         }
-        if (ct.StartsWith("CSZX"))
+        if (code.StartsWith("CSZX"))
         {
-            str = content.Replace("CSZX", string.Empty);
+            str = code.Replace("CSZX", string.Empty);
             num = IntParse(str);
             Debug.Log("CSZX" + num);
         }
@@ -134,7 +133,7 @@ public class GiftControl : MonoBehaviour
             Debug.Log("请输入兑换码");
             TJSDKBase.Instance.toastText("请输入兑换码");
         }
-        else if (ct.StartsWith("ASZX") &&  num >= 1 && num <= 999999)
+        else if (code.StartsWith("ASZX") &&  num >= 1 && num <= 999999)
         {
             Debug.Log("---"+Gird_Dog_Rose);
 
@@ -160,7 +159,7 @@ public class GiftControl : MonoBehaviour
                 Gird_Dog_Rose = true;
             }
         }
-        else if (ct.StartsWith("BSZX") && num >= 1 && num <= 999999)
+        else if (code.StartsWith("BSZX") && num >= 1 && num <= 999999)
         {
             if (Rhinoceros_Turkey)
             {
@@ -180,7 +179,7 @@ public class GiftControl : MonoBehaviour
                 TJSDKBase.Instance.toastText("火鸡-犀牛解锁成功");
             }
         }
-        else if (ct.StartsWith("CSZX") && num >= 1 && num <= 999999)
+        else if (code.StartsWith("CSZX") && num >= 1 && num <= 999999)
         {
             if (MapleLeaves_SeaWave)
             {
