@@ -31,18 +31,17 @@ public class LoopScrollManager
     /// <param name="callBack"></param>
     public static void Start(UnityEngine.UI.LoopScrollRect component, int totalCount, LoopScrollCallBack callBack, DespawnCallBack despawnCall, SpawnCallBack spawnCall, MoveDirCallback moveCall = null)
     {
-        UnityEngine.UI.LoopScrollRect scroll = component;
-        if (scroll == null)
+        if (component == null)
             return;
-        scroll.ClearCells();
+        component.ClearCells();
 
-        scroll.totalCount = totalCount;
-        scroll.m_callBack = callBack;
+        component.totalCount = totalCount;
+        component.m_callBack = callBack;
 
-        scroll.m_despawnCallBack = despawnCall;
-        scroll.m_spawnCallBack = spawnCall;
+        component.m_despawnCallBack = despawnCall;
+        component.m_spawnCallBack = spawnCall;
 
-        scroll.m_moveCallback = moveCall;
+        component.m_moveCallback = moveCall;
 
         GridSizeFitter sizeFitter = component.GetComponent<GridSizeFitter>();
         if (sizeFitter != null)
@@ -59,19 +58,17 @@ public class LoopScrollManager
 
     public static void Clear(UnityEngine.UI.LoopScrollRect component)
     {
-        UnityEngine.UI.LoopScrollRect scroll = component;
-        if (scroll != null)
+        if (component != null)
         {
-            scroll.ClearCells();
+            component.ClearCells();
         }
     }
 
     public static void RefreshData(UnityEngine.UI.LoopScrollRect component)
     {
-        UnityEngine.UI.LoopScrollRect scroll = component;
-        if (scroll != null)
+        if (component != null)
         {
-            scroll.RefreshData();
+            component.RefreshData();
         }
     }
 }

@@ -195,7 +195,7 @@ public class MainPanel : PanelLogic
                 tweening = false;
                 offset.x = 0;
                 lastOffset = offset;
-            }); ;
+            });
             loopScroll2.transform.DOMove(left.position, 0.1f);
 
         });
@@ -218,7 +218,7 @@ public class MainPanel : PanelLogic
                 tweening = false;
                 offset.x = dis;
                 lastOffset = offset;
-            }); ;
+            });
             loopScroll2.transform.DOMove(mid.position, 0.1f);
         });
 
@@ -836,7 +836,7 @@ loopScroll
         {
             offset.x = dis;
             lastOffset = offset;
-        }); ;
+        });
         loopScroll2.transform.DOMove(mid.position, time);
         panelState = PanelState.owned;
     }
@@ -854,7 +854,7 @@ loopScroll
         {
             offset.x = 0;
             lastOffset = offset;
-        }); ;
+        });
         loopScroll2.transform.DOMove(left.position, time);
         panelState = PanelState.totle;
     }
@@ -1498,8 +1498,7 @@ loopScroll
             }
             Stream stream = new MemoryStream(imageData.bytes);
             System.Runtime.Serialization.Formatters.Binary.BinaryFormatter brf = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
-            object obj = null; // 初始化
-            obj = brf.Deserialize(stream);
+            object obj = brf.Deserialize(stream);
 
             return obj as TextureData;
         }

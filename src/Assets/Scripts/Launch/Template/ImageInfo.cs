@@ -114,8 +114,7 @@ public class ImageInfoData : TemplateDict<string,ImageInfo>
 			classOthorIndex.Add (i);
 		}
 		List<int> allSortIndex = new List<int> ();
-		List<ImageInfo> classTypeAll = new List<ImageInfo> ();
-		classTypeAll = typeInfos [info.Type];
+		List<ImageInfo> classTypeAll = typeInfos [info.Type];
 		for (int i = 0; i < classTypeAll.Count; i++) {
 			allSortIndex.Add (i);
 		}
