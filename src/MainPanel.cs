@@ -254,18 +254,18 @@ public class MainPanel : PanelLogic
             {
                 // Shows the subscription time left in the largest whole unit. Nothing is shown
                 // when one minute or less remains.
-                System.TimeSpan ts2 = Player.main.markTargetTime - System.DateTime.Now;
-                if (ts2.TotalDays > 1)
+                System.TimeSpan timeLeft = Player.main.markTargetTime - System.DateTime.Now;
+                if (timeLeft.TotalDays > 1)
                 {
-                    ShowLeftTime((int)ts2.TotalDays + " 天剩余");
+                    ShowLeftTime((int)timeLeft.TotalDays + " 天剩余");
                 }
-                else if (ts2.TotalHours > 1)
+                else if (timeLeft.TotalHours > 1)
                 {
-                    ShowLeftTime((int)ts2.TotalHours + " 小时剩余");
+                    ShowLeftTime((int)timeLeft.TotalHours + " 小时剩余");
                 }
-                else if (ts2.TotalMinutes > 1)
+                else if (timeLeft.TotalMinutes > 1)
                 {
-                    ShowLeftTime((int)ts2.TotalMinutes + " 分钟剩余");
+                    ShowLeftTime((int)timeLeft.TotalMinutes + " 分钟剩余");
                 }
 
                 lastMarkState = true;
@@ -1280,9 +1280,9 @@ loopScroll
 
 
             size = td.width;
-            var temp1 = SaveLoad.LoadData(typeof(PaintData), imageID);
+            var saved = SaveLoad.LoadData(typeof(PaintData), imageID);
 
-            if (temp1 == null)
+            if (saved == null)
             {
 
                 // Like the saved-data branch, this one walks the width and height.
@@ -1302,13 +1302,13 @@ loopScroll
             }
             else
             {
-                PaintData pd = temp1 as PaintData;
-                var correctData1D2 = pd.correctDataChar.Split(';');
+                PaintData pd = saved as PaintData;
+                var paintedData1D = pd.correctDataChar.Split(';');
                 for (int i = 0; i < td.height; i++)
                 {
                     for (int j = 0; j < td.width; j++)
                     {
-                        paintedData[j, i] = UtilTools.IntParse(correctData1D2[i * td.width + j]);
+                        paintedData[j, i] = UtilTools.IntParse(paintedData1D[i * td.width + j]);
                         correctData[j, i] = UtilTools.IntParse(correctData1D[i * td.width + j]);
                     }
                 }

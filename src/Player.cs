@@ -44,29 +44,29 @@ public class Player{
 
 		// Each list is saved as one comma-joined string. A null or empty string leaves the list
 		// empty, and a name containing a comma would come back as two entries.
-		string saveCache = info.ownedImage;
-		if (!string.IsNullOrEmpty (saveCache)) {
-			string[] names = saveCache.Split (',');
+		string ownedCache = info.ownedImage;
+		if (!string.IsNullOrEmpty (ownedCache)) {
+			string[] names = ownedCache.Split (',');
 			for (int i = 0; i < names.Length; i++) {
 				ownedImage.Add (names [i]);
 			}
 		}
-	    string saveCache2 = info.correctImage;
-		if (!string.IsNullOrEmpty (saveCache2)) {
-			string[] names = saveCache2.Split (',');
+	    string correctCache = info.correctImage;
+		if (!string.IsNullOrEmpty (correctCache)) {
+			string[] names = correctCache.Split (',');
 			for (int i = 0; i < names.Length; i++) {
 				correntImage.Add (names [i]);
 			}
 		}
-		string saveCache3 = info.unlockImage;
+		string unlockCache = info.unlockImage;
 		// With no saved unlock list, the built-in starting set is used. Once a list has been
 		// saved, it replaces this set entirely.
-		if (string.IsNullOrEmpty (saveCache3)) {
-            saveCache3 = "1000010004,1000010005,1000020002,1001030002DogB,1001030004DogD,1001040002BirdB,1001050001Goldfish,1001050002FishA,1001050004Crocodile,1001050006TurtleA,1002000004E-Pet,1002010008BottleF,1002020002Gear,1002040006CarC,1002060001Rabbit,1002070008PistolB,1003030003DragonC,1004010002Two,1004020001Popsicles,1004020003Creamballs,1004030003Three,1004030005Five,1004040002,1004040005,1004040010,1004050006,1004050007,1005010004,1005010005,1005020004Castle,1005040001,1005040002,1005040004,1006010001,1006020001FlowerD,1006020008,1006020009,1006040001,1006040005Apple,1006040006,1006040011,1007010003Elsa,1007010004,1008000002,1008010006,1008030002,1008060004,1008060007";
+		if (string.IsNullOrEmpty (unlockCache)) {
+            unlockCache = "1000010004,1000010005,1000020002,1001030002DogB,1001030004DogD,1001040002BirdB,1001050001Goldfish,1001050002FishA,1001050004Crocodile,1001050006TurtleA,1002000004E-Pet,1002010008BottleF,1002020002Gear,1002040006CarC,1002060001Rabbit,1002070008PistolB,1003030003DragonC,1004010002Two,1004020001Popsicles,1004020003Creamballs,1004030003Three,1004030005Five,1004040002,1004040005,1004040010,1004050006,1004050007,1005010004,1005010005,1005020004Castle,1005040001,1005040002,1005040004,1006010001,1006020001FlowerD,1006020008,1006020009,1006040001,1006040005Apple,1006040006,1006040011,1007010003Elsa,1007010004,1008000002,1008010006,1008030002,1008060004,1008060007";
 		}
-		string[] names3 = saveCache3.Split (',');
-		for (int i = 0; i < names3.Length; i++) {
-			unlockImage.Add (names3[i]);
+		string[] unlockNames = unlockCache.Split (',');
+		for (int i = 0; i < unlockNames.Length; i++) {
+			unlockImage.Add (unlockNames[i]);
 		}
 
 		markTargetTime=new DateTime(UtilTools.LongParse(info.markTime, 0L));
